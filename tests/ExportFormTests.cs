@@ -1,6 +1,6 @@
 using System.Data;
-using System.Linq;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -83,6 +83,7 @@ namespace TemplateExportTool.Tests
         [Fact]
         public void FinishClosesTheFormAndTheConnection()
         {
+            ExportManager.getInstance();
             DBManager mDB = (DBManager)typeof(ExportManager).GetField("mDB", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             ExportForm form = new ExportForm();
             form.Show();
