@@ -18,7 +18,7 @@ namespace TemplateExportTool
     {
 
         //Singleton class instance object
-        private static ExportManager mInstance = null;
+        private static volatile ExportManager mInstance = null;
         /// <summary>
         /// Guards only the first creation of the instance and the DBManager; once both exist,
         /// getInstance takes no lock.
@@ -61,11 +61,11 @@ namespace TemplateExportTool
                 {
                     if(mInstance == null)
                     {
-                        mInstance = new ExportManager();
                         // The DBManager is created once, in the same step as the instance, so
                         // every later query goes through this one connection holder built from the
                         // dbConnectionString app setting.
                         mDB = new DBManager(ConfigurationManager.AppSettings["dbConnectionString"],null);
+                        mInstance = new ExportManager();
                     }
                 }
             }
@@ -287,9 +287,10 @@ namespace TemplateExportTool
                 buffer = FieldsHelper.DataCompression.UnCompress(buffer);
                 // FileMode.Create overwrites any file of the same name, so two rows with the same
                 // NAME leave only the last one.
-                FileStream f = new FileStream(strPath, FileMode.Create, FileAccess.Write);
-                f.Write(buffer, 0, buffer.Length);
-                f.Close();
+                using (FileStream f = new FileStream(strPath, FileMode.Create, FileAccess.Write))
+                {
+                    f.Write(buffer, 0, buffer.Length);
+                }
                 bWriteSuccess = true;
             }
             catch { }

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Threading;
 using FieldsHelper;
 using Xunit;
 
@@ -51,6 +53,30 @@ namespace TemplateExportTool.Tests
             byte[] bytPlain = Encoding.UTF8.GetBytes("<DocumentMap />");
             Assert.Equal("abc", Encoding.UTF8.GetString(DataCompression.UnCompress(bytGZip)));
             Assert.Equal(bytPlain, DataCompression.UnCompress(bytPlain));
+        }
+
+        /// <summary>
+        /// A second thread that finds the manager made by a first one gets it with its database.
+        /// </summary>
+        [Fact]
+        public void GetInstanceHandsOnTheDatabaseToASecondThread()
+        {
+            FieldInfo fiInstance = typeof(ExportManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo fiDB = typeof(ExportManager).GetField("mDB", BindingFlags.NonPublic | BindingFlags.Static);
+            ExportManager.getInstance().CloseConnection();
+            for (int i = 0; i < 1000; i++)
+            {
+                fiInstance.SetValue(null, null);
+                fiDB.SetValue(null, null);
+                Thread tFirst = new Thread(() => ExportManager.getInstance());
+                tFirst.Start();
+                // As a second thread at start: it gets the manager as soon as the first has set it.
+                while (fiInstance.GetValue(null) == null)
+                {
+                }
+                ExportManager.getInstance().CloseConnection();
+                tFirst.Join();
+            }
         }
     }
 }
