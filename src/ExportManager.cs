@@ -256,7 +256,7 @@ namespace TemplateExportTool
 
                     // Convert.ToInt32 throws for LOBs over int.MaxValue bytes, and the catch below
                     // turns that into false.
-                    int retCount = blobFile.Read(buffer, 0, Convert.ToInt32(blobFile.Length));
+                    blobFile.Read(buffer, 0, Convert.ToInt32(blobFile.Length));
                 }
                 else if (objFile is Oracle.DataAccess.Types.OracleClob)
                 {
@@ -265,13 +265,12 @@ namespace TemplateExportTool
 
                     // The CLOB is read into a byte array of its Length and then decompressed like
                     // the BLOB, so this path expects the stored map to be compressed.
-                    int retCount = clobFile.Read(buffer, 0, Convert.ToInt32(clobFile.Length));
+                    clobFile.Read(buffer, 0, Convert.ToInt32(clobFile.Length));
                 }
                 else if(objFile is XmlDocument)
                 {
                     XmlDocument xDoc = (XmlDocument)objFile;
-                    buffer = new byte[xDoc.ToString().Length];
-       
+
                     // XmlDocument.Save writes the file itself and returns at once, skipping the
                     // decompression below.
                     xDoc.Save(strPath);
@@ -541,7 +540,7 @@ namespace TemplateExportTool
                             // recorded, so they are checked again on each later sighting.
                             if (c.DataSet == "ReportDetail" || c.DataSet == "DictationDetail")
                             {
-                                continue; ;
+                                continue;
                             }
                             // Repeating view controls are always recorded under the PPSDetail data
                             // set, whatever their own bindings are.

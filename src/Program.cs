@@ -16,7 +16,7 @@ namespace TemplateExportTool
             // own folder, one level up.
             string processDirectory = Path.GetDirectoryName(Application.ExecutablePath);
             //get directory for OracleClient
-            string oraDirectory = Path.Combine(Directory.GetParent(processDirectory).FullName, string.Format("OracleClient"));
+            string oraDirectory = Path.Combine(Directory.GetParent(processDirectory).FullName, "OracleClient");
             OracleClientSelector.OracleClientAutomaticSelector s = new OracleClientSelector.OracleClientAutomaticSelector();
             // Runs before any form is shown, so the client is chosen before the first Oracle
             // connection.
