@@ -408,7 +408,7 @@ namespace TemplateExportTool
                         
                         XmlNode xmlModalities = xdocMetadata.CreateElement("Modalities");
                         xATMetadataRoot.AppendChild(xmlModalities);
-                        XmlNode xmlNodeModalities, xmlNodeBodyPart;
+                        XmlNode xmlNodeModalityType, xmlNodeBodyParts;
 
                         using (OracleDataReader dr = mCommand.ExecuteReader())
                         {
@@ -416,9 +416,9 @@ namespace TemplateExportTool
                             {
                                 if (!dr.IsDBNull(0))
                                 {
-                                    xmlNodeModalities = xdocMetadata.CreateElement("MadalityType");
-                                    xmlNodeModalities.InnerText = dr.GetString(0);
-                                    xmlModalities.AppendChild(xmlNodeModalities);
+                                    xmlNodeModalityType = xdocMetadata.CreateElement("MadalityType");
+                                    xmlNodeModalityType.InnerText = dr.GetString(0);
+                                    xmlModalities.AppendChild(xmlNodeModalityType);
                                 }
                             }
                         }
@@ -465,9 +465,9 @@ namespace TemplateExportTool
                                     sbPersonName.Append(dr.GetString(3));
                                 }
 
-                                XmlAttribute xmlpa = xdocMetadata.CreateAttribute("FullName");
-                                xmlpa.Value = sbPersonName.ToString();
-                                xmlPersonDetails.Attributes.Append(xmlpa);
+                                XmlAttribute xmlFullNameAttr = xdocMetadata.CreateAttribute("FullName");
+                                xmlFullNameAttr.Value = sbPersonName.ToString();
+                                xmlPersonDetails.Attributes.Append(xmlFullNameAttr);
                                 xmlPersons.AppendChild(xmlPersonDetails);
                             }
                         }
@@ -482,8 +482,8 @@ namespace TemplateExportTool
                                                                                              FROM AUTO_TEXT_X_SPS
                                                                                              WHERE AUTO_TEXT_KEY = :AutoTextKey))";
                         mCommand2.Parameters.Add("AutoTextKey", decAutoTextKey);
-                        xmlNodeBodyPart = xdocMetadata.CreateElement("BodyParts");
-                        xATMetadataRoot.AppendChild(xmlNodeBodyPart);
+                        xmlNodeBodyParts = xdocMetadata.CreateElement("BodyParts");
+                        xATMetadataRoot.AppendChild(xmlNodeBodyParts);
 
                         using (OracleDataReader dr = mCommand2.ExecuteReader())
                         {
@@ -493,7 +493,7 @@ namespace TemplateExportTool
                                 {
                                     XmlNode xNode = xdocMetadata.CreateElement("BodyPart");
                                     xNode.InnerText = dr.GetString(0);
-                                    xmlNodeBodyPart.AppendChild(xNode);
+                                    xmlNodeBodyParts.AppendChild(xNode);
                                 }
                             }
                         }
@@ -641,12 +641,12 @@ namespace TemplateExportTool
 
             XmlNode xmlFieldsNode;
 
-            XmlNode xmlUnMappedFieldsRootNode;
-            xmlUnMappedFieldsRootNode = xdocMetadata.CreateElement("MappedFields");
-            xdocMetadata.AppendChild(xmlUnMappedFieldsRootNode);
+            XmlNode xmlMappedFieldsRootNode;
+            xmlMappedFieldsRootNode = xdocMetadata.CreateElement("MappedFields");
+            xdocMetadata.AppendChild(xmlMappedFieldsRootNode);
 
             xmlFieldsNode = xdocMetadata.CreateElement("Fields");
-            xmlUnMappedFieldsRootNode.AppendChild(xmlFieldsNode);
+            xmlMappedFieldsRootNode.AppendChild(xmlFieldsNode);
 
             foreach (string strDF in dctMappedDataFields.Keys)
             {
